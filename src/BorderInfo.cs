@@ -48,4 +48,8 @@ namespace JalvoRia.ExcelCreator.Design
 		}
 
 	}
+
+	class BorderInfoConverter : PropertyDisplayConverter
+	{
+	}
 }

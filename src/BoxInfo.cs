@@ -25,4 +25,8 @@ namespace JalvoRia.ExcelCreator.Design
 			return borderStyle.ToString();
 		}
 	}
+
+	class BoxInfoConverter : PropertyDisplayConverter
+	{
+	}
 }

@@ -136,5 +136,9 @@ namespace JalvoRia.ExcelCreator.Design
 			}
 		}
 	}
+
+	class CellPositionConverter : PropertyDisplayConverter
+	{
+	}
 }
 #pragma warning restore 1591

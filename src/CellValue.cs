@@ -74,5 +74,9 @@ namespace JalvoRia.ExcelCreator.Design
 			return this.DisplayMember;
 		}
 	}
+
+	class CellValueConverter : PropertyDisplayConverter
+	{
+	}
 }
 #pragma warning restore 1591

@@ -106,6 +106,11 @@ namespace JalvoRia.ExcelCreator.Design {
 			dropLabel.Text = "JalvoRia";
 			dropLabel.Size = new Size(192, 23);
 			Controls.Add(dropLabel);
+
+			// Mono's PropertyGrid, when it groups by category, drops a property whose name is also
+			// its category's name (表示形式, フォント, 塗りつぶし, セル繰返し); sorted by name it shows them.
+			if ( Type.GetType("Mono.Runtime") != null )
+				propertyGrid.PropertySort = PropertySort.Alphabetical;
 		}
 
 		/// <summary>
@@ -943,8 +948,8 @@ namespace JalvoRia.ExcelCreator.Design {
 				// 列のみ指定/行のみ指定のとき100%勘違いによる指定なので
 				// 意味のある列のみ/行指定に置き換える。
 				// 今まで作成した帳票を動かなくさないために、こういう処理を入れてある。
-				int		maxCol = codeDesigner.FileType == XlsOrXlsx.xls ? 255 : 16383;
-				int		maxRow = codeDesigner.FileType == XlsOrXlsx.xls ? 65535 : 1048575;
+				int		maxCol = codeDesigner.FileType == FileType.xls ? 255 : 16383;
+				int		maxRow = codeDesigner.FileType == FileType.xls ? 65535 : 1048575;
 				// maxCol and maxRow are the last 0-based indices. That is 256 columns and 65536
 				// rows for xls, and 16384 and 1048576 for xlsx.
 				CellInfo	cellInfo = new CellInfo();
@@ -1407,6 +1412,16 @@ namespace JalvoRia.ExcelCreator.Design {
 			this.toolStrip.ResumeLayout(false);
 			this.toolStrip.PerformLayout();
 			this.ResumeLayout(false);
+		}
+	}
+
+	/// <summary>
+	/// ドラッグ中に表示するラベルです。背景が透明で、下のツリーが見えます。
+	/// </summary>
+	class TransparentLabel : Label {
+		public TransparentLabel() {
+			SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+			BackColor = Color.Transparent;
 		}
 	}
 }

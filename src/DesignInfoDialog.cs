@@ -289,7 +289,7 @@ namespace JalvoRia.ExcelCreator.Design
             init += sourceCode;
 
             // VB spells the boolean literals True/False, and C# spells them true/false.
-            string cb = (this.language == Language.VbNet ? (closeBook ? "True" : "False") : (closeBook ? "true" : "false"));
+            string cb = (this.language == Language.VB ? (closeBook ? "True" : "False") : (closeBook ? "true" : "false"));
             init += this.componentName + ".CloseBook(" + cb + ")";
             if (this.language == Language.CSharp)
             {
@@ -317,7 +317,7 @@ namespace JalvoRia.ExcelCreator.Design
 
         private void DesignInfoDialog_Load(object sender, System.EventArgs e)
         {
-            if (this.language == Language.VbNet)
+            if (this.language == Language.VB)
             {
                 radioButtonVB.Checked = true;
             }
@@ -326,7 +326,7 @@ namespace JalvoRia.ExcelCreator.Design
                 radioButtonCS.Checked = true;
             }
 
-            if (this.fileType == FileType.Xlsx)
+            if (this.fileType == FileType.xlsx)
             {
                 radioButtonXlsx.Checked = true;
             }
@@ -446,8 +446,8 @@ namespace JalvoRia.ExcelCreator.Design
             // The remaining values are copied from the controls only here, after every check has
             // passed. On Cancel or a failed check they keep their earlier values. OpenType and
             // Version are also written while their combo boxes change.
-            this.language = (radioButtonVB.Checked ? Language.VbNet : Language.CSharp);
-            this.fileType = (radioButtonXlsx.Checked ? FileType.Xlsx : FileType.Xls);
+            this.language = (radioButtonVB.Checked ? Language.VB : Language.CSharp);
+            this.fileType = (radioButtonXlsx.Checked ? FileType.xlsx : FileType.xls);
             this.componentName = textBoxComponentName.Text;
             this.dataSetName = textBoxDataSetName.Text;
             this.counterName = textBoxCounterName.Text;

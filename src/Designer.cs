@@ -613,7 +613,7 @@ namespace JalvoRia.ExcelCreator.Design
 
 			// Border and fill groups are omitted when their style is "none", and loading then
 			// leaves the defaults in place.
-			if(cellInfo.BoxInfo.BorderStyle != BorderStyle.なし){
+			if(cellInfo.BoxInfo.BorderStyle != BorderStyle.設定しない){
 				writer.WriteStartElement("BoxInfo");
 				writer.WriteElementString("BoxType", ((int)cellInfo.BoxInfo.BoxType).ToString());
 				writer.WriteElementString("BorderStyle", ((int)cellInfo.BoxInfo.BorderStyle).ToString());
@@ -622,7 +622,7 @@ namespace JalvoRia.ExcelCreator.Design
 				writer.WriteEndElement();
 			}
 
-			if(cellInfo.LineLeft.BorderStyle != BorderStyle.なし){
+			if(cellInfo.LineLeft.BorderStyle != BorderStyle.設定しない){
 				writer.WriteStartElement("LineLeft");
 				writer.WriteElementString("BorderStyle", ((int)cellInfo.LineLeft.BorderStyle).ToString());
 				writer.WriteElementString("BorderColor", cellInfo.LineLeft.BorderColor.ToArgb().ToString());
@@ -630,7 +630,7 @@ namespace JalvoRia.ExcelCreator.Design
 				writer.WriteEndElement();
 			}
 
-			if(cellInfo.LineTop.BorderStyle != BorderStyle.なし){
+			if(cellInfo.LineTop.BorderStyle != BorderStyle.設定しない){
 				writer.WriteStartElement("LineTop");
 				writer.WriteElementString("BorderStyle", ((int)cellInfo.LineTop.BorderStyle).ToString());
 				writer.WriteElementString("BorderColor", cellInfo.LineTop.BorderColor.ToArgb().ToString());
@@ -638,7 +638,7 @@ namespace JalvoRia.ExcelCreator.Design
 				writer.WriteEndElement();
 			}
 
-			if(cellInfo.LineRight.BorderStyle != BorderStyle.なし){
+			if(cellInfo.LineRight.BorderStyle != BorderStyle.設定しない){
 				writer.WriteStartElement("LineRight");
 				writer.WriteElementString("BorderStyle", ((int)cellInfo.LineRight.BorderStyle).ToString());
 				writer.WriteElementString("BorderColor", cellInfo.LineRight.BorderColor.ToArgb().ToString());
@@ -646,7 +646,7 @@ namespace JalvoRia.ExcelCreator.Design
 				writer.WriteEndElement();
 			}
 
-			if(cellInfo.LineBottom.BorderStyle != BorderStyle.なし){
+			if(cellInfo.LineBottom.BorderStyle != BorderStyle.設定しない){
 				writer.WriteStartElement("LineBottom");
 				writer.WriteElementString("BorderStyle", ((int)cellInfo.LineBottom.BorderStyle).ToString());
 				writer.WriteElementString("BorderColor", cellInfo.LineBottom.BorderColor.ToArgb().ToString());
@@ -654,14 +654,14 @@ namespace JalvoRia.ExcelCreator.Design
 				writer.WriteEndElement();
 			}
 
-			if(cellInfo.LineLeftUp.BorderStyle != BorderStyle.なし){
+			if(cellInfo.LineLeftUp.BorderStyle != BorderStyle.設定しない){
 				writer.WriteStartElement("LineLeftUp");
 				writer.WriteElementString("BorderStyle", ((int)cellInfo.LineLeftUp.BorderStyle).ToString());
 				writer.WriteElementString("BorderColor", cellInfo.LineLeftUp.BorderColor.ToArgb().ToString());
 				writer.WriteElementString("FixedBorderColor", ((int)cellInfo.LineLeftUp.FixedBorderColor).ToString());
 				writer.WriteEndElement();
 			}
-			if(cellInfo.LineRightUp.BorderStyle != BorderStyle.なし){
+			if(cellInfo.LineRightUp.BorderStyle != BorderStyle.設定しない){
 				writer.WriteStartElement("LineRightUp");
 				writer.WriteElementString("BorderStyle", ((int)cellInfo.LineRightUp.BorderStyle).ToString());
 				writer.WriteElementString("BorderColor", cellInfo.LineRightUp.BorderColor.ToArgb().ToString());
@@ -893,7 +893,7 @@ namespace JalvoRia.ExcelCreator.Design
 
 				// The box type names must map onto the library's BoxType members. A value without
 				// a case leaves only the argument list.
-				if(cellInfo.BoxInfo.BorderStyle != BorderStyle.なし){
+				if(cellInfo.BoxInfo.BorderStyle != BorderStyle.設定しない){
 					string	boxType = "";
 					switch(cellInfo.BoxInfo.BoxType){
 					case BoxType.箱型:
@@ -922,42 +922,42 @@ namespace JalvoRia.ExcelCreator.Design
 					}
 					code	+= "\r\n";
 				}
-				if(cellInfo.LineLeft.BorderStyle != BorderStyle.なし){
+				if(cellInfo.LineLeft.BorderStyle != BorderStyle.設定しない){
 					code	+= indent + componentName + cell + ".Attr.LineLeft(" + GetLineArgument(cellInfo.LineLeft) + ")";
 					if(!basic){
 						code	+= ";";
 					}
 					code	+= "\r\n";
 				}
-				if(cellInfo.LineTop.BorderStyle != BorderStyle.なし){
+				if(cellInfo.LineTop.BorderStyle != BorderStyle.設定しない){
 					code	+= indent + componentName + cell + ".Attr.LineTop(" + GetLineArgument(cellInfo.LineTop) + ")";
 					if(!basic){
 						code	+= ";";
 					}
 					code	+= "\r\n";
 				}
-				if(cellInfo.LineRight.BorderStyle != BorderStyle.なし){
+				if(cellInfo.LineRight.BorderStyle != BorderStyle.設定しない){
 					code	+= indent + componentName + cell + ".Attr.LineRight(" + GetLineArgument(cellInfo.LineRight) + ")";
 					if(!basic){
 						code	+= ";";
 					}
 					code	+= "\r\n";
 				}
-				if(cellInfo.LineBottom.BorderStyle != BorderStyle.なし){
+				if(cellInfo.LineBottom.BorderStyle != BorderStyle.設定しない){
 					code	+= indent + componentName + cell + ".Attr.LineBottom(" + GetLineArgument(cellInfo.LineBottom) + ")";
 					if(!basic){
 						code	+= ";";
 					}
 					code	+= "\r\n";
 				}
-				if(cellInfo.LineLeftUp.BorderStyle != BorderStyle.なし){
+				if(cellInfo.LineLeftUp.BorderStyle != BorderStyle.設定しない){
 					code	+= indent + componentName + cell + ".Attr.LineLeftUp(" + GetLineArgument(cellInfo.LineLeftUp) + ")";
 					if(!basic){
 						code	+= ";";
 					}
 					code	+= "\r\n";
 				}
-				if(cellInfo.LineRightUp.BorderStyle != BorderStyle.なし){
+				if(cellInfo.LineRightUp.BorderStyle != BorderStyle.設定しない){
 					code	+= indent + componentName + cell + ".Attr.LineRightUp(" + GetLineArgument(cellInfo.LineRightUp) + ")";
 					if(!basic){
 						code	+= ";";
@@ -996,7 +996,7 @@ namespace JalvoRia.ExcelCreator.Design
 
 					// For xls, only palette colors are emitted. For xlsx, a palette color uses the
 					// "2" property, otherwise the RGB value is used and alpha is dropped.
-					if(fileType == FileType.xls && cellInfo.PatternInfo.FixedBackColor != xlColor.なし){
+					if(fileType == FileType.xls && cellInfo.PatternInfo.FixedBackColor != xlColor.None){
 						code	+= indent + componentName + cell + ".Attr.BackColor = ";
 						code	+= xlsLib + "xlColor." + cellInfo.PatternInfo.FixedBackColor.ToString();
 						if(!basic){
@@ -1004,7 +1004,7 @@ namespace JalvoRia.ExcelCreator.Design
 						}
 						code	+= "\r\n";
 					}else if(fileType == FileType.xlsx){
-						if(cellInfo.PatternInfo.FixedBackColor != xlColor.なし){
+						if(cellInfo.PatternInfo.FixedBackColor != xlColor.None){
 							code	+= indent + componentName + cell + ".Attr.BackColor2 = ";
 							code	+= xlsLib + "xlColor." + cellInfo.PatternInfo.FixedBackColor.ToString();
 							if(!basic){
@@ -1024,7 +1024,7 @@ namespace JalvoRia.ExcelCreator.Design
 							code	+= "\r\n";
 						}
 					}
-					if(fileType == FileType.xls && cellInfo.PatternInfo.FixedForeColor != xlColor.なし){
+					if(fileType == FileType.xls && cellInfo.PatternInfo.FixedForeColor != xlColor.None){
 						code	+= indent + componentName + cell + ".Attr.ForeColor = ";
 						code	+= xlsLib + "xlColor." + cellInfo.PatternInfo.FixedForeColor.ToString();
 						if(!basic){
@@ -1032,7 +1032,7 @@ namespace JalvoRia.ExcelCreator.Design
 						}
 						code	+= "\r\n";
 					}else if(fileType == FileType.xlsx){
-						if(cellInfo.PatternInfo.FixedForeColor != xlColor.なし){
+						if(cellInfo.PatternInfo.FixedForeColor != xlColor.None){
 							code	+= indent + componentName + cell + ".Attr.ForeColor2 = ";
 							code	+= xlsLib + "xlColor." + cellInfo.PatternInfo.FixedForeColor.ToString();
 							if(!basic){
@@ -1312,8 +1312,8 @@ namespace JalvoRia.ExcelCreator.Design
 			code	+= ", ";
 			// xls output always uses a palette color, with Auto when none is fixed. xlsx uses the
 			// fixed color if one is set, otherwise RGB with alpha dropped.
-			if(fileType == FileType.xls || borderInfo.FixedBorderColor != xlColor.なし){
-				string	borderColor = borderInfo.FixedBorderColor != xlColor.なし
+			if(fileType == FileType.xls || borderInfo.FixedBorderColor != xlColor.None){
+				string	borderColor = borderInfo.FixedBorderColor != xlColor.None
 									? borderInfo.FixedBorderColor.ToString() : "Auto";
 				code	+= xlsLib + "xlColor." + borderColor;
 			}else{

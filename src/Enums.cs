@@ -162,6 +162,16 @@ namespace JalvoRia.ExcelCreator.Design
     }
 
 
+    /// <summary>
+    /// CellInfo.InfoKind の値です。
+    /// </summary>
+    public static class InfoKind
+    {
+        public const int BookInfo = 0;
+        public const int SheetInfo = 1;
+        public const int CellInfo = 2;
+    }
+
     public enum BoxType
     {
         箱型,

@@ -81,4 +81,8 @@ namespace JalvoRia.ExcelCreator.Design
 		}
 
 	}
+
+	class FontInfoConverter : PropertyDisplayConverter
+	{
+	}
 }

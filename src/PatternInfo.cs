@@ -66,4 +66,8 @@ namespace JalvoRia.ExcelCreator.Design
 			return patternStyle.ToString();
 		}
 	}
+
+	class PatternInfoConverter : PropertyDisplayConverter
+	{
+	}
 }

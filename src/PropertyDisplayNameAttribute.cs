@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 
 namespace JalvoRia.ExcelCreator.Design
 {
@@ -19,6 +20,96 @@ namespace JalvoRia.ExcelCreator.Design
         public string PropertyDisplayName
         {
             get { return myPropertyDisplayName; }
+        }
+    }
+
+    /// <summary>
+    /// Wraps another property descriptor. The grid shows the PropertyDisplayNameAttribute's text
+    /// as its name, or the property's own name where it has none; all else is passed through.
+    /// </summary>
+    class PropertyDisplayPropertyDescriptor : PropertyDescriptor
+    {
+        private PropertyDescriptor oneProperty;
+
+        public PropertyDisplayPropertyDescriptor(PropertyDescriptor desc)
+            : base(desc)
+        {
+            oneProperty = desc;
+        }
+
+        public override string DisplayName
+        {
+            get
+            {
+                PropertyDisplayNameAttribute attr = (PropertyDisplayNameAttribute)oneProperty.Attributes[typeof(PropertyDisplayNameAttribute)];
+                return attr != null ? attr.PropertyDisplayName : oneProperty.Name;
+            }
+        }
+
+        public override Type ComponentType
+        {
+            get { return oneProperty.ComponentType; }
+        }
+
+        public override bool IsReadOnly
+        {
+            get { return oneProperty.IsReadOnly; }
+        }
+
+        public override Type PropertyType
+        {
+            get { return oneProperty.PropertyType; }
+        }
+
+        public override TypeConverter Converter
+        {
+            get { return oneProperty.Converter; }
+        }
+
+        public override object GetEditor(Type editorBaseType)
+        {
+            return oneProperty.GetEditor(editorBaseType);
+        }
+
+        public override bool CanResetValue(object component)
+        {
+            return oneProperty.CanResetValue(component);
+        }
+
+        public override object GetValue(object component)
+        {
+            return oneProperty.GetValue(component);
+        }
+
+        public override void ResetValue(object component)
+        {
+            oneProperty.ResetValue(component);
+        }
+
+        public override void SetValue(object component, object value)
+        {
+            oneProperty.SetValue(component, value);
+        }
+
+        public override bool ShouldSerializeValue(object component)
+        {
+            return oneProperty.ShouldSerializeValue(component);
+        }
+    }
+
+    /// <summary>
+    /// Opens a part of CellInfo in the grid with its properties under their Japanese names.
+    /// </summary>
+    class PropertyDisplayConverter : ExpandableObjectConverter
+    {
+        public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
+        {
+            PropertyDescriptorCollection newColumn = new PropertyDescriptorCollection(new PropertyDescriptor[] { });
+            foreach (PropertyDescriptor prop in TypeDescriptor.GetProperties(value, attributes, true))
+            {
+                newColumn.Add(new PropertyDisplayPropertyDescriptor(prop));
+            }
+            return newColumn;
         }
     }
 }

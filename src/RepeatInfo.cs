@@ -98,4 +98,8 @@ namespace JalvoRia.ExcelCreator.Design
 			return s;
 		}
 	}
+
+	class RepeatInfoConverter : PropertyDisplayConverter
+	{
+	}
 }

@@ -1,0 +1,4 @@
+using Xunit;
+
+// Windows Forms under Mono is not safe across threads.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
