@@ -313,25 +313,37 @@ namespace JalvoRia.ExcelCreator.Design
             newCellInfo.format = format;
             // Font is a reference type, so the copy and this cell share the same Font instance.
             newCellInfo.fontInfo.Font = fontInfo.Font;
+            // FontStyle and FontULine turn Apply on, so Apply is copied after them.
+            newCellInfo.fontInfo.FontStyle = fontInfo.FontStyle;
+            newCellInfo.fontInfo.FontULine = fontInfo.FontULine;
             newCellInfo.fontInfo.Apply = fontInfo.Apply;
             newCellInfo.boxInfo.BoxType = boxInfo.BoxType;
             newCellInfo.boxInfo.BorderStyle = boxInfo.BorderStyle;
             newCellInfo.boxInfo.BorderColor = boxInfo.BorderColor;
+            newCellInfo.boxInfo.FixedBorderColor = boxInfo.FixedBorderColor;
             newCellInfo.lineLeft.BorderStyle = lineLeft.BorderStyle;
             newCellInfo.lineLeft.BorderColor = lineLeft.BorderColor;
+            newCellInfo.lineLeft.FixedBorderColor = lineLeft.FixedBorderColor;
             newCellInfo.lineTop.BorderStyle = lineTop.BorderStyle;
             newCellInfo.lineTop.BorderColor = lineTop.BorderColor;
+            newCellInfo.lineTop.FixedBorderColor = lineTop.FixedBorderColor;
             newCellInfo.lineRight.BorderStyle = lineRight.BorderStyle;
             newCellInfo.lineRight.BorderColor = lineRight.BorderColor;
+            newCellInfo.lineRight.FixedBorderColor = lineRight.FixedBorderColor;
             newCellInfo.lineBottom.BorderStyle = lineBottom.BorderStyle;
             newCellInfo.lineBottom.BorderColor = lineBottom.BorderColor;
+            newCellInfo.lineBottom.FixedBorderColor = lineBottom.FixedBorderColor;
             newCellInfo.lineLeftUp.BorderStyle = lineLeftUp.BorderStyle;
             newCellInfo.lineLeftUp.BorderColor = lineLeftUp.BorderColor;
+            newCellInfo.lineLeftUp.FixedBorderColor = lineLeftUp.FixedBorderColor;
             newCellInfo.lineRightUp.BorderStyle = lineRightUp.BorderStyle;
             newCellInfo.lineRightUp.BorderColor = lineRightUp.BorderColor;
+            newCellInfo.lineRightUp.FixedBorderColor = lineRightUp.FixedBorderColor;
             newCellInfo.patternInfo.PatternStyle = patternInfo.PatternStyle;
             newCellInfo.patternInfo.BackColor = patternInfo.BackColor;
             newCellInfo.patternInfo.ForeColor = patternInfo.ForeColor;
+            newCellInfo.patternInfo.FixedForeColor = patternInfo.FixedForeColor;
+            newCellInfo.patternInfo.FixedBackColor = patternInfo.FixedBackColor;
             newCellInfo.horizontalAlignment = horizontalAlignment;
             newCellInfo.verticalAlignment = verticalAlignment;
             newCellInfo.orientation = orientation;

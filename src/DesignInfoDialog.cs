@@ -269,6 +269,7 @@ namespace JalvoRia.ExcelCreator.Design
                     {
                         init += ";";
                     }
+                    init += "\r\n";
                     break;
 
                 case OpenType.Read:
@@ -277,6 +278,7 @@ namespace JalvoRia.ExcelCreator.Design
                     {
                         init += ";";
                     }
+                    init += "\r\n";
                     break;
 
                 default:

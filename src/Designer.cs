@@ -965,7 +965,7 @@ namespace JalvoRia.ExcelCreator.Design
 					code	+= "\r\n";
 				}
 
-				if(cellInfo.PatternInfo.PatternStyle != PatternStyle.塗りつぶしなし){
+				if(cellInfo.PatternInfo.PatternStyle != PatternStyle.塗りつぶしなし && cellInfo.PatternInfo.PatternStyle != PatternStyle.設定しない){
 					code	+= indent + componentName + cell + ".Attr.Pattern = ";
 					string	patternStyle = "";
 					switch(cellInfo.PatternInfo.PatternStyle){

@@ -167,6 +167,19 @@ namespace JalvoRia.ExcelCreator.Design.Tests
         }
 
         [Fact]
+        public void ACellWithNoFillOfItsOwnEmitsNoFillLines()
+        {
+            CellInfo cell = Cell("comment", 1, 2);
+            cell.CellValue.DataType = DataType.コメント;
+            cell.CellValue.Comment = "\"a\"";
+            Designer designer = Design(cell);
+            Assert.Equal("xlsx1.Cell(\"B3\").Value = \"a\"\r\n", designer.GetCode("xlsx1", "ds", "", true));
+
+            cell.PatternInfo.PatternStyle = PatternStyle.塗りつぶしなし;
+            Assert.DoesNotContain("Pattern", designer.GetCode("xlsx1", "ds", "", false));
+        }
+
+        [Fact]
         public void MergeIsLeftOutForASingleCell()
         {
             CellInfo cell = Cell("one", 0, 0);
@@ -189,6 +202,8 @@ namespace JalvoRia.ExcelCreator.Design.Tests
         [Theory]
         [InlineData(OpenType.Create, Language.CSharp, "xlsx1.CreateBook(@\"a.xlsx\", 3, JalvoRia.ExcelCreator.xlsxVersion.ver2010);\r\nCODE\r\nxlsx1.CloseBook(true);\r\n")]
         [InlineData(OpenType.Overlay, Language.VB, "xlsx1.OpenBook(\"a.xlsx\", \"t.xlsx\")\r\nCODE\r\nxlsx1.CloseBook(True)\r\n")]
+        [InlineData(OpenType.OverWrite, Language.VB, "xlsx1.OpenBook(\"a.xlsx\", \"\")\r\nCODE\r\nxlsx1.CloseBook(True)\r\n")]
+        [InlineData(OpenType.Read, Language.CSharp, "xlsx1.ReadBook(@\"a.xlsx\");\r\nCODE\r\nxlsx1.CloseBook(true);\r\n")]
         [InlineData(OpenType.Embed, Language.VB,
             "Dim myAssembly As System.Reflection.Assembly = System.Reflection.Assembly.GetExecutingAssembly()\r\n" +
             "Dim myStream As System.IO.Stream = myAssembly.GetManifestResourceStream(Me.GetType().Namespace & \".\" & \"t.xlsx\")\r\n" +

@@ -25,6 +25,26 @@ namespace JalvoRia.ExcelCreator.Design.Tests
             Assert.Equal(expected.Contains(":"), position.RangeCell);
         }
 
+        [Fact]
+        public void CloneCarriesFixedColoursAndFontStyles()
+        {
+            CellInfo cell = new CellInfo();
+            cell.BoxInfo.FixedBorderColor = xlColor.Green;
+            cell.LineLeft.FixedBorderColor = xlColor.Red;
+            cell.LineRightUp.FixedBorderColor = xlColor.Blue;
+            cell.PatternInfo.FixedBackColor = xlColor.Yellow;
+            cell.PatternInfo.FixedForeColor = xlColor.Pink;
+            cell.FontInfo.FontULine = FontULine.Double;
+            cell.FontInfo.FontStyle = FontStyle.Strike;
+            cell.FontInfo.Apply = false;
+
+            CellInfo clone = (CellInfo)cell.Clone();
+            Assert.Equal(
+                new object[] { xlColor.Green, xlColor.Red, xlColor.Blue, xlColor.Yellow, xlColor.Pink, FontULine.Double, FontStyle.Strike, false },
+                new object[] { clone.BoxInfo.FixedBorderColor, clone.LineLeft.FixedBorderColor, clone.LineRightUp.FixedBorderColor,
+                    clone.PatternInfo.FixedBackColor, clone.PatternInfo.FixedForeColor, clone.FontInfo.FontULine, clone.FontInfo.FontStyle, clone.FontInfo.Apply });
+        }
+
         static List<string> Labels(object value)
         {
             TypeConverter converter = TypeDescriptor.GetConverter(value);
