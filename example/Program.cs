@@ -9,7 +9,7 @@ namespace Example
     /// <summary>
     /// Plays the forms designer's part: sites a DataSet and a CodeDesigner on a form under their
     /// names and shows CodeDesigner's properties in a PropertyGrid, whose "…" of Designer opens
-    /// the code designer.
+    /// the code designer. Beside it, a stand-in for Excel is the source of cell drags.
     /// </summary>
     static class Program
     {
@@ -39,6 +39,12 @@ namespace Example
             propertyGrid.Dock = DockStyle.Fill;
             propertyGrid.SelectedObject = codeDesigner1;
             form.Controls.Add(propertyGrid);
+
+            // Excel, from which cell ranges are dragged onto the code designer's tree.
+            ExcelStandIn excel = new ExcelStandIn();
+            excel.StartPosition = FormStartPosition.Manual;
+            excel.Location = new System.Drawing.Point(830, 20);
+            excel.Show();
 
             Application.Run(form);
         }

@@ -599,7 +599,7 @@ namespace JalvoRia.ExcelCreator.Design {
 				_DropData	dropData = ExcelDrop.GetDropData(e);
 				e.Effect = DragDropEffects.Copy;
 				// With bit 4 of KeyState set, the drop creates variable items named by keyword.
-				if ( (e.KeyState & 4) == 4 ) {
+				if ( IsVariableDrop(e) ) {
 					dropLabel.ForeColor = Color.Green;
 					dropLabel.Text = String.Format("変数指定({0})", keyword);
 				}
@@ -684,7 +684,7 @@ namespace JalvoRia.ExcelCreator.Design {
 					if ( excelSheetName != ExcelDrop.GetDropData(e).sheetname )
 						excelSheetName = ExcelDrop.GetDropData(e).sheetname;
 
-					if ( (e.KeyState & 4) == 4 ) {
+					if ( IsVariableDrop(e) ) {
 						dropLabel.ForeColor = Color.Green;
 						dropLabel.Text = String.Format("変数指定({0})", keyword);
 					}
@@ -784,7 +784,7 @@ namespace JalvoRia.ExcelCreator.Design {
 			timer.Stop();
 
 			// Ctrlキーが押されているときは変数指定で登録処理を行う
-			if ( (dragEventArgs.KeyState & 4) == 4 ) {
+			if ( IsVariableDrop(dragEventArgs) ) {
 				_VariableData[]		variableData
 									= ExcelDrop.GetVariableData(dragEventArgs, keyword, deleteKeyword);
 				if ( variableData != null && variableData.Length > 0 ) {
@@ -1138,6 +1138,14 @@ namespace JalvoRia.ExcelCreator.Design {
 				}
 				return cellInfo;
 			}
+		}
+
+		/// <summary>
+		/// Shift held over the tree asks for variable items. Mono's X11 drag and drop always gives
+		/// a KeyState of 0, so the keyboard's own state is asked as well.
+		/// </summary>
+		private	static	bool	IsVariableDrop(DragEventArgs e) {
+			return (e.KeyState & 4) == 4 || (ModifierKeys & Keys.Shift) == Keys.Shift;
 		}
 
 		/// <summary>

@@ -169,6 +169,46 @@ namespace JalvoRia.ExcelCreator.Design.Tests
             Assert.Equal(new[] { "A1", "B1", "range" }, Texts(Sheet.Nodes));
         }
 
+        /// <summary>Drops spreadsheet data on a node as the tree's drag events do, then waits for the drop to be taken.</summary>
+        void DropOn(TreeNode node, DragEventArgs data)
+        {
+            System.Drawing.Point point = tree.PointToScreen(new System.Drawing.Point(node.Bounds.X + 4, node.Bounds.Bottom - 2));
+            DragEventArgs e = new DragEventArgs(data.Data, data.KeyState, point.X, point.Y, DragDropEffects.Copy, DragDropEffects.None);
+            foreach (string handler in new[] { "OnDragEnter", "OnDragOver", "OnDragDrop" })
+            {
+                typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { e });
+            }
+            for (DateTime end = DateTime.Now.AddSeconds(2); DateTime.Now < end && !editor.CanUndo; )
+            {
+                Application.DoEvents();
+            }
+        }
+
+        [Fact]
+        public void DroppedCellsBecomeItemsAndNameTheBookAndSheet()
+        {
+            editor.SetCodeDesigner(GenerateCodeTests.Design());
+            DropOn(Sheet, ExcelDropTests.Drop("Sales.xlsx", "Orders", "R2C2:R5C2", xlsx: true));
+            Assert.Equal("Sales", tree.Nodes[0].Text);
+            Assert.Equal("Orders", Sheet.Text);
+            Assert.Equal(new[] { "B2:B5" }, Texts(Sheet.Nodes));
+            Assert.Equal(new[] { "B2", "B3", "B4", "B5" }, Texts(Sheet.Nodes[0].Nodes));
+            Assert.True(((CellInfo)Sheet.Nodes[0].Tag).CellPosition.RangeCell);
+        }
+
+        [Fact]
+        public void AShiftDropAddsTheKeywordCellsAsVariables()
+        {
+            editor.SetCodeDesigner(GenerateCodeTests.Design());
+            editor.Keyword = "$";
+            string sylk = "ID;P\r\nC;Y1;X1;K\"$name\"\r\nC;Y2;X2;K\"plain\"\r\nC;Y2;X3;K\"$total\"\r\nE\r\n";
+            DropOn(Sheet, ExcelDropTests.Drop("Book1.xls", "Sheet1", "R1C1:R2C3", sylk: sylk, keyState: 4));
+            Assert.Equal(new[] { "$name", "$total" }, Texts(Sheet.Nodes));
+            CellInfo total = (CellInfo)Sheet.Nodes[1].Tag;
+            Assert.Equal(CellType.変数名, total.CellType);
+            Assert.Equal("C2", total.CellPosition.ToString());
+        }
+
         /// <summary>Changes a property as the grid does after an edit, and raises its event.</summary>
         void Change(string label, object value)
         {

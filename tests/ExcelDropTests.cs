@@ -7,10 +7,20 @@ namespace JalvoRia.ExcelCreator.Design.Tests
 {
     public class ExcelDropTests
     {
+        /// <summary>As from an OLE source, every read of a stream gives a fresh one.</summary>
+        class SpreadsheetData : DataObject
+        {
+            public override object GetData(string format)
+            {
+                MemoryStream stream = base.GetData(format) as MemoryStream;
+                return stream != null ? new MemoryStream(stream.ToArray()) : base.GetData(format);
+            }
+        }
+
         /// <summary>The drop data that a spreadsheet gives for a selection.</summary>
         internal static DragEventArgs Drop(string book, string sheet, string reference, string html = null, string sylk = null, bool xlsx = false, int keyState = 0)
         {
-            DataObject data = new DataObject();
+            DataObject data = new SpreadsheetData();
             data.SetData("Link", new MemoryStream(Encoding.Default.GetBytes("Excel\0[" + book + "]" + sheet + "\0" + reference + "\0")));
             if (html != null) data.SetData("HTML Format", html);
             if (sylk != null) data.SetData("SymbolicLink", new MemoryStream(Encoding.Default.GetBytes(sylk)));
