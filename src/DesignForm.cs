@@ -14,6 +14,7 @@ namespace JalvoRia.ExcelCreator.Design
         /// set.
         /// </summary>
         private bool isShow = false;
+        private const string designFileFilter = "コードデザイナファイル (*.xml)|*.xml|すべてのファイル (*.*)|*.*";
 
         private System.ComponentModel.IContainer components = null;
         private DesignEditor designEditor;
@@ -93,7 +94,7 @@ namespace JalvoRia.ExcelCreator.Design
         private void openMenuItem_Click(object sender, EventArgs e)
         {
             OpenFileDialog dlg = new OpenFileDialog();
-            dlg.Filter = "コードデザイナファイル (*.xml)|*.xml|すべてのファイル (*.*)|*.*";
+            dlg.Filter = designFileFilter;
             dlg.Title = "コードデザイナファイルを開く";
             if (dlg.ShowDialog() == DialogResult.OK)
             {
@@ -137,7 +138,7 @@ namespace JalvoRia.ExcelCreator.Design
         private void saveAsMenuItem_Click(object sender, EventArgs e)
         {
             SaveFileDialog dlg = new SaveFileDialog();
-            dlg.Filter = "コードデザイナファイル (*.xml)|*.xml|すべてのファイル (*.*)|*.*";
+            dlg.Filter = designFileFilter;
             dlg.Title = "名前を付けて保存";
             if (dlg.ShowDialog() == DialogResult.OK)
             {
