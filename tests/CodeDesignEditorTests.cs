@@ -19,11 +19,6 @@ namespace JalvoRia.ExcelCreator.Design.Tests
             public object GetService(Type serviceType) { return null; }
         }
 
-        static T Find<T>(Form form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true)[0];
-        }
-
         [Fact]
         public void OkInTheDesignerAndTheDialogPutsTheCodeOnTheClipboardAndWritesTheSettingsBack()
         {
@@ -49,16 +44,16 @@ namespace JalvoRia.ExcelCreator.Design.Tests
                         secondEditReturned = editor.EditValue(new Context { Component = codeDesigner }, null, codeDesigner.Designer) == codeDesigner.Designer;
                         TreeView tree = DesignEditorTests.Find<TreeView>(open);
                         Assert.Equal("新しいシート", tree.Nodes[0].Nodes[0].Text);
-                        Find<Button>(open, "buttonOK").PerformClick();
+                        DesignEditorTests.Find<Button>(open, "buttonOK").PerformClick();
                         timer.Start();
                         return;
                     }
                     if (open is DesignInfoDialog)
                     {
-                        Find<RadioButton>(open, "radioButtonCS").Checked = true;
-                        Find<TextBox>(open, "textBoxFileName").Text = "out.xlsx";
-                        Find<TextBox>(open, "textBoxTemplateName").Text = "t.xlsx";
-                        Find<Button>(open, "buttonOK").PerformClick();
+                        DesignEditorTests.Find<RadioButton>(open, "radioButtonCS").Checked = true;
+                        DesignEditorTests.Find<TextBox>(open, "textBoxFileName").Text = "out.xlsx";
+                        DesignEditorTests.Find<TextBox>(open, "textBoxTemplateName").Text = "t.xlsx";
+                        DesignEditorTests.Find<Button>(open, "buttonOK").PerformClick();
                         return;
                     }
                     if (open != host)

@@ -123,9 +123,21 @@ namespace JalvoRia.ExcelCreator.Design.Tests
             Assert.Empty(editor.GetCodeDesigner().BookInfo.CellInfoes[0].CellInfoes);
         }
 
+        /// <summary>The control that the form's designer code named so.</summary>
+        internal static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
         ToolStripItem Button(string text)
         {
-            foreach (ToolStripItem item in Find<ToolStrip>(editor).Items)
+            return Button(editor, text);
+        }
+
+        /// <summary>The editor's tool strip button with this text.</summary>
+        internal static ToolStripItem Button(Control parent, string text)
+        {
+            foreach (ToolStripItem item in Find<ToolStrip>(parent).Items)
             {
                 if (item.Text == text) return item;
             }

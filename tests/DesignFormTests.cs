@@ -21,18 +21,6 @@ namespace JalvoRia.ExcelCreator.Design.Tests
             get { return DesignEditorTests.Find<TreeView>(form); }
         }
 
-        Button FormButton(string text)
-        {
-            foreach (Control control in form.Controls)
-            {
-                foreach (Control child in control.Controls)
-                {
-                    if (child is Button && child.Text == text) return (Button)child;
-                }
-            }
-            return null;
-        }
-
         [Fact]
         public void ANewCodeDesignerOpensAsANewBookAndKeepsWhatWasAddedOnOk()
         {
@@ -44,11 +32,8 @@ namespace JalvoRia.ExcelCreator.Design.Tests
             Assert.Equal("新しいシート", Tree.Nodes[0].Nodes[0].Text);
 
             Tree.SelectedNode = Tree.Nodes[0].Nodes[0];
-            foreach (ToolStripItem item in DesignEditorTests.Find<ToolStrip>(form).Items)
-            {
-                if (item.Text == "子に追加") item.PerformClick();
-            }
-            FormButton("OK").PerformClick();
+            DesignEditorTests.Button(form, "子に追加").PerformClick();
+            DesignEditorTests.Find<Button>(form, "buttonOK").PerformClick();
 
             Assert.False(form.IsShow);
             Assert.Equal(DialogResult.OK, form.DialogResult);
@@ -62,7 +47,7 @@ namespace JalvoRia.ExcelCreator.Design.Tests
         {
             form.CodeDesigner = new Designer();
             form.Show();
-            FormButton("キャンセル").PerformClick();
+            DesignEditorTests.Find<Button>(form, "buttonCancel").PerformClick();
             Assert.False(form.IsShow);
             Assert.Equal(DialogResult.Cancel, form.DialogResult);
         }
