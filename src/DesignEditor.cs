@@ -320,10 +320,13 @@ namespace JalvoRia.ExcelCreator.Design {
 					// the redo list and no item changes.
 					TreeNode	node = treeView.GetNodeAt(undoRec.Node.Bounds.Location);
 					if ( node != null ) {
-						node.Tag = undoRec.oldCellInfo;
+						// The node gets a copy, and the restored state is the "before" state of
+						// the next change, so editing the item leaves the undo lists as they are.
+						node.Tag = undoRec.oldCellInfo.Clone();
 						node.Text = undoRec.oldCellInfo.ID;
 						treeView.SelectedNode = node;
-						propertyGrid.SelectedObject = undoRec.oldCellInfo;
+						propertyGrid.SelectedObject = node.Tag;
+						oldCellInfo = undoRec.oldCellInfo;
 					}
 					break;
 				}
@@ -350,10 +353,11 @@ namespace JalvoRia.ExcelCreator.Design {
 				case Operation.Modify:
 					TreeNode	node = treeView.GetNodeAt(undoRec.Node.Bounds.Location);
 					if ( node != null ) {
-						node.Tag = undoRec.newCellInfo;
+						node.Tag = undoRec.newCellInfo.Clone();
 						node.Text = undoRec.newCellInfo.ID;
 						treeView.SelectedNode = node;
-						propertyGrid.SelectedObject = undoRec.newCellInfo;
+						propertyGrid.SelectedObject = node.Tag;
+						oldCellInfo = undoRec.newCellInfo;
 					}
 					break;
 				}
@@ -550,9 +554,9 @@ namespace JalvoRia.ExcelCreator.Design {
 		/// e.Label is null when the edit is cancelled, and the ID is left unchanged.
 		/// </summary>
 		private void treeView_AfterLabelEdit(object sender, NodeLabelEditEventArgs e) {
-			ModifyProperty();
 			CellInfo	cellInfo = (CellInfo)treeView.SelectedNode.Tag;
 			if ( e.Label != null )	cellInfo.ID = e.Label;
+			ModifyProperty();
 			propertyGrid.Refresh();
 		}
 

@@ -524,9 +524,9 @@ namespace JalvoRia.ExcelCreator.Design
 					case "PatternStyle":
 						cellInfo.PatternInfo.PatternStyle	= (PatternStyle)int.Parse(reader.ReadString());	break;
 					case "ForeColor":
-						cellInfo.PatternInfo.ForeColor = Color.FromArgb(int.Parse(reader.ReadString()));	break;
+						cellInfo.PatternInfo.ForeColor = GetColor(reader.ReadString());	break;
 					case "BackColor":
-						cellInfo.PatternInfo.BackColor = Color.FromArgb(int.Parse(reader.ReadString()));	break;
+						cellInfo.PatternInfo.BackColor = GetColor(reader.ReadString());	break;
 					case "FixedForeColor":
 						cellInfo.PatternInfo.FixedForeColor	= (xlColor)int.Parse(reader.ReadString());		break;
 					case "FixedBackColor":
@@ -694,6 +694,17 @@ namespace JalvoRia.ExcelCreator.Design
 				SaveCellInfo(writer, childInfo);
 			}
 			writer.WriteEndElement();
+		}
+
+		/// <summary>
+		/// SaveCellInfo writes an empty colour as ARGB 0, so 0 reads back as an empty colour.
+		/// </summary>
+		private Color GetColor(
+			string	argb
+		)
+		{
+			int		value = int.Parse(argb);
+			return	value == 0 ? Color.Empty : Color.FromArgb(value);
 		}
 
 		/// <summary>

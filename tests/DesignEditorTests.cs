@@ -264,6 +264,38 @@ namespace JalvoRia.ExcelCreator.Design.Tests
             Assert.Equal("合計", ((CellInfo)Sheet.Nodes[1].Tag).ID);
         }
 
+        /// <summary>Ends a label edit on the node as the tree does.</summary>
+        void Rename(TreeNode node, string label)
+        {
+            tree.SelectedNode = node;
+            typeof(TreeView).GetMethod("OnAfterLabelEdit", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(tree, new object[] { new NodeLabelEditEventArgs(node, label) });
+        }
+
+        [Fact]
+        public void ARenameIsUndoneAndRedone()
+        {
+            Rename(Sheet.Nodes[1], "total");
+            editor.Undo();
+            Assert.Equal("B1", Sheet.Nodes[1].Text);
+            editor.Redo();
+            Assert.Equal("total", Sheet.Nodes[1].Text);
+            Assert.Equal("total", ((CellInfo)Sheet.Nodes[1].Tag).ID);
+        }
+
+        [Fact]
+        public void AChangeAfterAnUndoIsUndoneToTheRestoredState()
+        {
+            tree.SelectedNode = Sheet.Nodes[1];
+            Change("開始行番号", 3);
+            editor.Undo();
+            Rename(Sheet.Nodes[1], "total");
+            editor.Undo();
+            CellInfo cellInfo = (CellInfo)Sheet.Nodes[1].Tag;
+            Assert.Equal("B1", cellInfo.ID);
+            Assert.Equal(0, cellInfo.CellPosition.StartRowIndex);
+        }
+
         [Fact]
         public void ARepeatSpacingBelowOneIsPutBack()
         {

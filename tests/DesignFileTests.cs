@@ -38,7 +38,10 @@ namespace JalvoRia.ExcelCreator.Design.Tests
             comment.CellType = CellType.座標;
             comment.CellValue.DataType = DataType.コメント;
             comment.CellValue.Comment = "\"売上\"";
-            Designer designer = GenerateCodeTests.Design(range, comment);
+            CellInfo fill = GenerateCodeTests.Cell("fill", 2, 0);
+            fill.PatternInfo.PatternStyle = PatternStyle.塗りつぶし;
+            fill.PatternInfo.ForeColor = System.Drawing.Color.Red;
+            Designer designer = GenerateCodeTests.Design(range, comment, fill);
             designer.ExcelFileName = "Book1.xlsx";
 
             designer.SaveFile(path);
@@ -50,7 +53,8 @@ namespace JalvoRia.ExcelCreator.Design.Tests
             Assert.Equal("Book1", loaded.BookInfo.ID);
             CellInfo sheet = Assert.Single(loaded.BookInfo.CellInfoes);
             Assert.Equal(InfoKind.SheetInfo, sheet.InfoKind);
-            Assert.Equal(new[] { "明細", "title" }, sheet.CellInfoes.ConvertAll(c => c.ID).ToArray());
+            Assert.Equal(new[] { "明細", "title", "fill" }, sheet.CellInfoes.ConvertAll(c => c.ID).ToArray());
+            Assert.True(sheet.CellInfoes[2].PatternInfo.BackColor.IsEmpty);
             CellInfo loadedChild = Assert.Single(sheet.CellInfoes[0].CellInfoes);
             Assert.Equal(InfoKind.CellInfo, loadedChild.InfoKind);
             Assert.Equal(RepeatCondition.レコード, sheet.CellInfoes[0].RepeatInfo.RepeatCondition);
