@@ -138,6 +138,7 @@ namespace JalvoRia.ExcelCreator.Design
 						System.Windows.Forms.MessageBox.Show("クリップボードに転送しました。", "ExcelCreator 2012", 
 							System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
 					}
+					dlg.Dispose();
 
 				// The component is marked changed whenever the designer closed with OK, even if
 				// the options dialog was cancelled.

@@ -493,7 +493,8 @@ namespace JalvoRia.ExcelCreator.Design {
 			// A clone taken on selection is the baseline that ModifyProperty stores as the undo
 			// state.
 			oldCellInfo = node == null ? null : (CellInfo)((CellInfo)node.Tag).Clone();
-			addChildButton.Enabled = node != null && node.Parent != null;
+			// The book takes a child only while it has no sheet; addChildButton_Click keeps that rule.
+			addChildButton.Enabled = node != null && (node.Parent != null || node.FirstNode == null);
 			moveUpButton.Enabled = node != null && node.Parent != null && (
 				node.PrevNode != null ||
 				node.Parent != null && node.Parent.Parent != null && node.Parent.Parent.Parent != null);
@@ -833,7 +834,7 @@ namespace JalvoRia.ExcelCreator.Design {
 								 ((CellInfo)targetNode.Tag).InfoKind == 2 ) {
 								targetNode = dropTreeNode.Parent;
 							}
-							InsertNode(targetNode, dropTreeNode.Nodes.Count, node);
+							InsertNode(targetNode, targetNode.Nodes.Count, node);
 							targetNode.Expand();
 							treeView.SelectedNode = targetNode;
 						}
@@ -880,7 +881,7 @@ namespace JalvoRia.ExcelCreator.Design {
 							 ((CellInfo)targetNode.Tag).InfoKind == 2 ) {
 							targetNode = dropTreeNode.Parent;
 						}
-						InsertNode(targetNode, dropTreeNode.Nodes.Count, node);
+						InsertNode(targetNode, targetNode.Nodes.Count, node);
 						targetNode.Expand();
 						treeView.SelectedNode = targetNode;
 					}
@@ -1020,8 +1021,10 @@ namespace JalvoRia.ExcelCreator.Design {
 				repeatTypeDialog.VerticalRadioButtonEnabled = dropData.sx != 0 && dropData.sy != dropData.ey;
 				repeatTypeDialog.HorizontalRadioButtonEnabled = dropData.sy != 0 && dropData.sx != dropData.ex;
 				repeatTypeDialog.EachRadioButtonEnabled = dropData.sx != 0 && dropData.sy != 0;
-				if ( repeatTypeDialog.ShowDialog() != DialogResult.OK )
+				if ( repeatTypeDialog.ShowDialog() != DialogResult.OK ) {
+					repeatTypeDialog.Dispose();
 					return null;
+				}
 
 				CellInfo	cellInfo = new CellInfo();
 				// RepeatKind 0 repeats vertically, 1 repeats horizontally, 2 is a non-repeating
@@ -1140,6 +1143,7 @@ namespace JalvoRia.ExcelCreator.Design {
 					cellInfo.CellValue.DataSource = codeDesigner.DataSource;
 					break;
 				}
+				repeatTypeDialog.Dispose();
 				return cellInfo;
 			}
 		}

@@ -351,16 +351,17 @@ namespace JalvoRia.ExcelCreator.Design
             textBoxFileName.Text = fileName;
             // These run after the SelectedIndex assignment above. When that assignment changes the
             // selection, its change handler has already set the enabled states, and these lines
-            // then override it.
+            // set the same ones again: Embed needs both names typed in, and only Overlay browses
+            // for its template.
             if (this.openType == OpenType.Embed)
             {
-                textBoxFileName.Enabled = false;
+                textBoxFileName.Enabled = true;
             }
 
             textBoxTemplateName.Text = templateName;
             if (this.openType != OpenType.Overlay)
             {
-                textBoxTemplateName.Enabled = false;
+                textBoxTemplateName.Enabled = this.openType == OpenType.Embed;
                 buttonRefTemplate.Enabled = false;
             }
 
@@ -391,7 +392,8 @@ namespace JalvoRia.ExcelCreator.Design
                         this.DialogResult = DialogResult.None;
                         return;
                     }
-                    if (this.textBoxSheetCount.Text.Length == 0)
+                    int count;
+                    if (!int.TryParse(this.textBoxSheetCount.Text, out count))
                     {
                         System.Windows.Forms.MessageBox.Show("シート数を入力してください。", "ExcelCreator 2012", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                         this.DialogResult = DialogResult.None;
@@ -457,8 +459,8 @@ namespace JalvoRia.ExcelCreator.Design
             // Inverse of the mapping in Load: index 1 becomes (Version)4, which is the same value
             // the change handler stores.
             this.version = (Version)(comboBoxVersion.SelectedIndex + 3);
-            // A non-numeric entry passes the empty-text check above, and TryParse then sets
-            // sheetCount to 0.
+            // Only Create checks the number above; for the other open types a non-numeric entry
+            // sets sheetCount to 0.
             int.TryParse(textBoxSheetCount.Text, out sheetCount);
             this.fileName = textBoxFileName.Text;
             this.templateName = textBoxTemplateName.Text;
@@ -492,7 +494,8 @@ namespace JalvoRia.ExcelCreator.Design
             dlg.Filter = "Excel ファイル (*.xlsx;*.xls)|*.xlsx;*.xls";
             dlg.Title = "Excel ファイルを選択";
             dlg.RestoreDirectory = true;
-            dlg.CheckFileExists = true;
+            // Create makes a new file, so its name need not exist yet.
+            dlg.CheckFileExists = this.openType != OpenType.Create;
             dlg.CheckPathExists = true;
             if (dlg.ShowDialog() == DialogResult.OK)
             {

@@ -259,6 +259,8 @@ namespace JalvoRia.ExcelCreator.Design
 			if(dataSet == null){
 				dataSet = new DataSet();
 			}
+			// The new root shares the data set, as the DataSource setter makes it.
+			bookInfo.CellValue.DataSource = dataSet;
 		}
 
 		/// <summary>
@@ -841,7 +843,7 @@ namespace JalvoRia.ExcelCreator.Design
 							code	+= indent + componentName + cell + ".Value = System.Convert.ToDouble(" + target + ")";
 							break;
 						case DataType.日付:
-							code	+= indent + componentName + cell + ".Value = System.Convert.ToDouble(" + target + ")";
+							code	+= indent + componentName + cell + ".Value = System.Convert.ToDateTime(" + target + ")";
 							break;
 						case DataType.自動:
 						case DataType.コメント:

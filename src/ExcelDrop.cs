@@ -4,6 +4,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.IO;
 using System.Drawing;
+using System.Text.RegularExpressions;
 
 
 namespace JalvoRia.ExcelCreator.Design
@@ -203,6 +204,18 @@ namespace JalvoRia.ExcelCreator.Design
 
                     if (strLine.IndexOf("<td") >= 0)
                     {
+                        // A cell merged down from a row above is left out of the rows below, so
+                        // the columns it covers are skipped.
+                        for (int m = 0; m < dropData.mergeCell.Count; m++)
+                        {
+                            MergeCell above = dropData.mergeCell[m];
+                            if (above.posY < dropData.sy + offsetY && dropData.sy + offsetY < above.posY + above.countY &&
+                                above.posX <= dropData.sx + offsetX && dropData.sx + offsetX < above.posX + above.countX)
+                            {
+                                offsetX = above.posX + above.countX - dropData.sx;
+                                m = -1;
+                            }
+                        }
                         int posColSpan = strLine.IndexOf("colspan=");
                         int posRowSpan = strLine.IndexOf("rowspan=");
 
@@ -218,12 +231,12 @@ namespace JalvoRia.ExcelCreator.Design
                             // 結合セルの場合
                             if (posColSpan >= 0)
                             {
-                                string colSpan = strLine.Substring(posColSpan + 8, 1);
+                                string colSpan = Regex.Match(strLine.Substring(posColSpan + 8), "^[\"']?(\\d+)").Groups[1].Value;
                                 int.TryParse(colSpan, out spanCol);
                             }
                             if (posRowSpan >= 0)
                             {
-                                string rowSpan = strLine.Substring(posRowSpan + 8, 1);
+                                string rowSpan = Regex.Match(strLine.Substring(posRowSpan + 8), "^[\"']?(\\d+)").Groups[1].Value;
                                 int.TryParse(rowSpan, out spanRow);
                             }
                             dropData.mergeCell.Add(new MergeCell(dropData.sx + offsetX, dropData.sy + offsetY, spanCol, spanRow));
@@ -532,7 +545,7 @@ namespace JalvoRia.ExcelCreator.Design
                 str = str.Substring(0, pos - 1);
             }
             // A closing quote still left at the end is removed.
-            if (str[str.Length - 1] == '\"')
+            if (str.EndsWith("\""))
             {
                 str = str.Substring(0, str.Length - 1);
             }

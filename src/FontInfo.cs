@@ -74,8 +74,8 @@ namespace JalvoRia.ExcelCreator.Design
 
 		public override string ToString()
 		{
-			// When not applied, the grid shows "設定しない" instead of a font name.
-			if(!apply)
+			// When not applied, or with no font yet, the grid shows "設定しない" instead of a font name.
+			if(!apply || cellFont == null)
 				return "設定しない";
 			return cellFont.Name.ToString();
 		}

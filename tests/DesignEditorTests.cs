@@ -186,11 +186,12 @@ namespace JalvoRia.ExcelCreator.Design.Tests
         {
             System.Drawing.Point point = tree.PointToScreen(new System.Drawing.Point(node.Bounds.X + 4, node.Bounds.Bottom - 2));
             DragEventArgs e = new DragEventArgs(data.Data, data.KeyState, point.X, point.Y, DragDropEffects.Copy, DragDropEffects.None);
+            int count = tree.GetNodeCount(true);
             foreach (string handler in new[] { "OnDragEnter", "OnDragOver", "OnDragDrop" })
             {
                 typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { e });
             }
-            for (DateTime end = DateTime.Now.AddSeconds(2); DateTime.Now < end && !editor.CanUndo; )
+            for (DateTime end = DateTime.Now.AddSeconds(2); DateTime.Now < end && tree.GetNodeCount(true) == count; )
             {
                 Application.DoEvents();
             }
@@ -206,6 +207,10 @@ namespace JalvoRia.ExcelCreator.Design.Tests
             Assert.Equal(new[] { "B2:B5" }, Texts(Sheet.Nodes));
             Assert.Equal(new[] { "B2", "B3", "B4", "B5" }, Texts(Sheet.Nodes[0].Nodes));
             Assert.True(((CellInfo)Sheet.Nodes[0].Tag).CellPosition.RangeCell);
+
+            Sheet.Nodes[0].Expand();
+            DropOn(Sheet.Nodes[0].Nodes[0], ExcelDropTests.Drop("Sales.xlsx", "Orders", "R7C3", xlsx: true));
+            Assert.Equal(new[] { "B2", "B3", "B4", "B5", "C7" }, Texts(Sheet.Nodes[0].Nodes));
         }
 
         [Fact]
@@ -219,6 +224,10 @@ namespace JalvoRia.ExcelCreator.Design.Tests
             CellInfo total = (CellInfo)Sheet.Nodes[1].Tag;
             Assert.Equal(CellType.変数名, total.CellType);
             Assert.Equal("C2", total.CellPosition.ToString());
+
+            sylk = "ID;P\r\nC;Y1;X1;K\"$a\"\r\nC;Y1;X2;K\"$b\"\r\nE\r\n";
+            DropOn(Sheet.Nodes[0], ExcelDropTests.Drop("Book1.xls", "Sheet1", "R1C1:R1C2", sylk: sylk, keyState: 4));
+            Assert.Equal(new[] { "$name", "$total", "$a", "$b" }, Texts(Sheet.Nodes));
         }
 
         /// <summary>Changes a property as the grid does after an edit, and raises its event.</summary>

@@ -69,12 +69,20 @@ namespace JalvoRia.ExcelCreator.Design.Tests
             Assert.Equal(2, d.mergeCell.Count);
             Assert.Equal(new[] { 2, 3, 2, 1 }, new[] { d.mergeCell[0].posX, d.mergeCell[0].posY, d.mergeCell[0].countX, d.mergeCell[0].countY });
             Assert.Equal(new[] { 3, 4, 1, 2 }, new[] { d.mergeCell[1].posX, d.mergeCell[1].posY, d.mergeCell[1].countX, d.mergeCell[1].countY });
+
+            // Spans of two digits, a quoted span, and a row that leaves out the cell merged down into it.
+            html = "<table>\r\n<tr>\r\n<td rowspan=10>a</td>\r\n<td colspan=12>b</td>\r\n</tr>\r\n<tr>\r\n<td colspan=\"10\">c</td>\r\n</tr>\r\n</table>\r\n";
+            d = ExcelDrop.GetDropData(Drop("Book1.xlsx", "Sheet1", "R3C2:R12C13", html));
+            Assert.Equal(new[] { 2, 3, 1, 10, 3, 3, 12, 1, 3, 4, 10, 1 }, new[] {
+                d.mergeCell[0].posX, d.mergeCell[0].posY, d.mergeCell[0].countX, d.mergeCell[0].countY,
+                d.mergeCell[1].posX, d.mergeCell[1].posY, d.mergeCell[1].countX, d.mergeCell[1].countY,
+                d.mergeCell[2].posX, d.mergeCell[2].posY, d.mergeCell[2].countX, d.mergeCell[2].countY });
         }
 
         [Fact]
         public void FindsTheCellsThatStartWithTheKeyword()
         {
-            string sylk = "ID;P\r\nC;Y1;X1;K\"**name\"\r\nC;X2;K\"plain\"\r\nF;Y3;X1\r\nC;X2;K\"**total\";E1\r\nC;Y4;X1;K12\r\nE\r\n";
+            string sylk = "ID;P\r\nC;Y1;X1;K\"**name\"\r\nC;X2;K\"plain\"\r\nF;Y3;X1\r\nC;X2;K\"**total\";E1\r\nC;Y4;X1;K12\r\nC;Y5;X1;K\"\";ER1C1\r\nE\r\n";
             _VariableData[] found = ExcelDrop.GetVariableData(Drop("Book1.xls", "Sheet1", "R1C1:R4C2", sylk: sylk), "**", false);
             Assert.Equal(2, found.Length);
             Assert.Equal(new object[] { "**name", 1, 1 }, new object[] { found[0].name, found[0].x, found[0].y });

@@ -50,7 +50,10 @@ namespace JalvoRia.ExcelCreator.Design.Tests
             variable.CellType = CellType.変数名;
             variable.CellValue.DisplayMember = "Orders.Name";
             variable.CellValue.DataType = DataType.文字列;
-            Designer designer = Design(a1, pos, range, variable);
+            CellInfo date = Cell("日付", 3, 2);
+            date.CellValue.DataType = DataType.日付;
+            date.CellValue.DisplayMember = "Orders.OrderDate";
+            Designer designer = Design(a1, pos, range, variable, date);
 
             string vb = designer.GetCode("xlsx1", "dataSet1", "row", true);
             Assert.StartsWith("Dim row As Integer = 0\r\n", vb);
@@ -58,6 +61,7 @@ namespace JalvoRia.ExcelCreator.Design.Tests
             Assert.Contains("xlsx1.Pos(2, 4).Value = \"見出し\"\r\n", vb);
             Assert.Contains("xlsx1.Pos(0, 0, 2, 1).Value = 1\r\n", vb);
             Assert.Contains("xlsx1.Cell(\"**name\").Str = (dataSet1.Tables(\"Orders\").Rows(row)(\"Name\")).ToString()\r\n", vb);
+            Assert.Contains("xlsx1.Cell(\"D3\").Value = System.Convert.ToDateTime(dataSet1.Tables(\"Orders\").Rows(row)(\"OrderDate\"))\r\n", vb);
 
             string cs = designer.GetCode("xlsx1", "dataSet1", "", false);
             Assert.DoesNotContain("int ", cs);
@@ -215,6 +219,20 @@ namespace JalvoRia.ExcelCreator.Design.Tests
         public void SetDesignInfoWrapsTheCodeInTheOpenAndCloseCalls(OpenType openType, Language language, string expected)
         {
             Assert.Equal(expected, Dialog(openType, language).SetDesignInfo("CODE\r\n"));
+        }
+
+        [Fact]
+        public void EmbedOpensWithTheFileAndTemplateNamesToFillIn()
+        {
+            DesignInfoDialog dlg = Dialog(OpenType.Embed, Language.VB);
+            dlg.TemplateName = "";
+            dlg.Show();
+            bool[] enabled = {
+                DesignEditorTests.Find<System.Windows.Forms.TextBox>(dlg, "textBoxFileName").Enabled,
+                DesignEditorTests.Find<System.Windows.Forms.TextBox>(dlg, "textBoxTemplateName").Enabled,
+                DesignEditorTests.Find<System.Windows.Forms.Button>(dlg, "buttonRefTemplate").Enabled };
+            dlg.Close();
+            Assert.Equal(new[] { true, true, false }, enabled);
         }
 
         [Fact]

@@ -88,6 +88,9 @@ namespace JalvoRia.ExcelCreator.Design.Tests
             Assert.Contains("箱型罫線の種別", Labels(new BoxInfo()));
             Assert.Contains("罫線の色(定数)", Labels(new BorderInfo()));
             Assert.Contains("フォントの下線", Labels(new FontInfo()));
+            FontInfo noFont = new FontInfo();
+            noFont.FontStyle = FontStyle.Bold;
+            Assert.Equal("設定しない", noFont.ToString());
             Assert.Contains("セルの背景色(定数)", Labels(new PatternInfo()));
             Assert.Contains("データ種別", Labels(new CellValue()));
             Assert.True(TypeDescriptor.GetConverter(new BoxInfo()).GetPropertiesSupported(null));
