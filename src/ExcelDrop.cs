@@ -75,11 +75,10 @@ namespace JalvoRia.ExcelCreator.Design
             {
                 return false;
             }
-            byte[] array = new byte[ms.Length];
-            array = ms.ToArray();
+            byte[] array = ms.ToArray();
             ms.Close();
-            Encoding unicode = Encoding.GetEncoding(0);
-            string str = unicode.GetString(array);
+            Encoding encoding = Encoding.GetEncoding(0);
+            string str = encoding.GetString(array);
 
             int i = 0;
             string excel = "Excel";
@@ -320,8 +319,7 @@ namespace JalvoRia.ExcelCreator.Design
             Int32 flag = 0;
             Int32 len = 0;
             Int32 pos = 20;
-            byte[] array = new byte[ms.Length];
-            array = ms.ToArray();
+            byte[] array = ms.ToArray();
             ms.Close();
 
             // These are kept so the catch can restore the names from Link, which is why this must
@@ -513,9 +511,7 @@ namespace JalvoRia.ExcelCreator.Design
                     break;
                 }
             }
-            int val = int.Parse(strX);
-
-            return val;
+            return int.Parse(strX);
         }
 
         // SymbolicLink文字列からデータ情報を取得
@@ -558,7 +554,7 @@ namespace JalvoRia.ExcelCreator.Design
                     str = str.Substring(0, pos);
                 }
             }
-            return str.Clone() as string;
+            return str;
         }
         #endregion
 
@@ -692,7 +688,7 @@ namespace JalvoRia.ExcelCreator.Design
             {
                 str += (y + 1).ToString();
             }
-            return str.Clone() as string;
+            return str;
         }
         #endregion
         #endregion
