@@ -367,10 +367,10 @@ namespace JalvoRia.ExcelCreator.Design
         {
             // The true argument reads the object's own descriptors directly rather than through
             // its custom type descriptor.
-            PropertyDescriptorCollection column = TypeDescriptor.GetProperties(value, attributes, true);
-            PropertyDescriptorCollection newColumn = new PropertyDescriptorCollection(new PropertyDescriptor[] { });
+            PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(value, attributes, true);
+            PropertyDescriptorCollection shownProperties = new PropertyDescriptorCollection(new PropertyDescriptor[] { });
             // A property is kept unless one of the rules below hides it.
-            foreach (PropertyDescriptor prop in column)
+            foreach (PropertyDescriptor prop in properties)
             {
                 bool visible = true;
                 // InfoKind selects the editing context. Any value not listed here has no case, so
@@ -380,8 +380,8 @@ namespace JalvoRia.ExcelCreator.Design
                     // Kinds -1, 0 and 1 show only the "名前" group; kind 1 also shows "シート". For
                     // example, with InfoKind 0, ID stays and CellPosition is dropped.
                     case -1:
-                    case 0:
-                    case 1:
+                    case InfoKind.BookInfo:
+                    case InfoKind.SheetInfo:
                         foreach (Attribute attr in prop.Attributes)
                         {
                             if (attr.GetType() == typeof(CategoryAttribute))
@@ -389,7 +389,7 @@ namespace JalvoRia.ExcelCreator.Design
                                 string cat = ((CategoryAttribute)attr).Category;
                                 // This continue skips only the current attribute, and the loop
                                 // goes on to the property's next attribute.
-                                if (cat == "シート" && (value as CellInfo).InfoKind == 1) continue;
+                                if (cat == "シート" && (value as CellInfo).InfoKind == InfoKind.SheetInfo) continue;
                                 if (cat == "名前") continue;
                                 // The first category that is not allowed hides the property and
                                 // stops the scan.
@@ -400,7 +400,7 @@ namespace JalvoRia.ExcelCreator.Design
                         break;
                     // Kind 2 shows everything except "シート", and it shows "セル繰返し" only while the
                     // cell position is a range.
-                    case 2:
+                    case InfoKind.CellInfo:
                         foreach (Attribute attr in prop.Attributes)
                         {
                             if (attr.GetType() == typeof(CategoryAttribute))
@@ -449,10 +449,10 @@ namespace JalvoRia.ExcelCreator.Design
                 {
                     // Each kept property is wrapped in a PropertyDisplayPropertyDescriptor before
                     // it is handed to the grid.
-                    newColumn.Add(new PropertyDisplayPropertyDescriptor(prop));
+                    shownProperties.Add(new PropertyDisplayPropertyDescriptor(prop));
                 }
             }
-            return newColumn;
+            return shownProperties;
         }
 
         /// <summary>

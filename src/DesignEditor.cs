@@ -36,12 +36,12 @@ namespace JalvoRia.ExcelCreator.Design {
         public delegate void TemplateEditorDropOverEventHandler(object sender, EventArgs e);
         public event TemplateEditorDropOverEventHandler TemplateEditorDropOver;
 		protected virtual void OnTemplateEditorDragEnter() {
-			if ( TemplateEditorDragEnter != (TemplateEditorDragEnterEventHandler)null ) {
+			if ( TemplateEditorDragEnter != null ) {
 				TemplateEditorDragEnter(this, new EventArgs());
 			}
 		}
 		protected virtual void OnTemplateEditorDropOver() {
-			if ( TemplateEditorDropOver != (TemplateEditorDropOverEventHandler)null ) {
+			if ( TemplateEditorDropOver != null ) {
 				TemplateEditorDropOver(this, new EventArgs());
 			}
 		}
@@ -123,7 +123,7 @@ namespace JalvoRia.ExcelCreator.Design {
 
 			CellInfo	cellInfo = new CellInfo();
 			cellInfo.ID = "新しいシート";
-			cellInfo.InfoKind = 1;
+			cellInfo.InfoKind = InfoKind.SheetInfo;
 			TreeNode	node = new TreeNode();
 			node.Text = cellInfo.ID;
 			node.ImageIndex = node.SelectedImageIndex = cellInfo.InfoKind;
@@ -131,7 +131,7 @@ namespace JalvoRia.ExcelCreator.Design {
 
 			cellInfo = new CellInfo();
 			cellInfo.ID = "新しいブック";
-			cellInfo.InfoKind = 0;
+			cellInfo.InfoKind = InfoKind.BookInfo;
 			cellInfo.CellValue.DataSource = codeDesigner.DataSource;
 			TreeNode	bookNode = new TreeNode();
 			bookNode.Text = cellInfo.ID;
@@ -195,10 +195,10 @@ namespace JalvoRia.ExcelCreator.Design {
 		/// </summary>
 		public	Designer	GetCodeDesigner() {
 			if ( codeDesigner == null ) {
-				Designer	designer0 = new Designer();
-				designer0.ExcelFileName = excelFileName;
-				designer0.BookInfo = GetCellInfo(treeView.Nodes[0]);
-				return designer0;
+				Designer	designer = new Designer();
+				designer.ExcelFileName = excelFileName;
+				designer.BookInfo = GetCellInfo(treeView.Nodes[0]);
+				return designer;
 			}
 			else {
 				codeDesigner.ExcelFileName = excelFileName;
@@ -392,17 +392,17 @@ namespace JalvoRia.ExcelCreator.Design {
 			TreeNode	selectedNode = treeView.SelectedNode;
 			if ( selectedNode == null )
 				return;
-			else if ( selectedNode.ImageIndex == 0 && (selectedNode.NextNode != null || selectedNode.FirstNode != null) )
+			else if ( selectedNode.ImageIndex == InfoKind.BookInfo && (selectedNode.NextNode != null || selectedNode.FirstNode != null) )
 				return;
 				// Cell の場合は、
 				// Tag.CellPosition.RangeCell が TrueのときだけNodeを追加できる。
-			else if ( selectedNode.ImageIndex == 2 && !((CellInfo)selectedNode.Tag).CellPosition.RangeCell )
+			else if ( selectedNode.ImageIndex == InfoKind.CellInfo && !((CellInfo)selectedNode.Tag).CellPosition.RangeCell )
 				return;
 
 			CellInfo	cellInfo = new CellInfo();
-			cellInfo.ID = selectedNode.ImageIndex == 0 ? "新しいシート" : "新しい項目";
-			cellInfo.InfoKind = selectedNode.ImageIndex == 0 ? 1 : 2;
-			if ( cellInfo.InfoKind == 2 )	cellInfo.CellValue.DataSource = codeDesigner.DataSource;
+			cellInfo.ID = selectedNode.ImageIndex == InfoKind.BookInfo ? "新しいシート" : "新しい項目";
+			cellInfo.InfoKind = selectedNode.ImageIndex == InfoKind.BookInfo ? InfoKind.SheetInfo : InfoKind.CellInfo;
+			if ( cellInfo.InfoKind == InfoKind.CellInfo )	cellInfo.CellValue.DataSource = codeDesigner.DataSource;
 			TreeNode	childNode = new TreeNode();
 			childNode.Text = cellInfo.ID;
 			childNode.ImageIndex = childNode.SelectedImageIndex = cellInfo.InfoKind;
@@ -528,10 +528,10 @@ namespace JalvoRia.ExcelCreator.Design {
 			if ( e.ChangedItem.Label == "ID" )
 				treeView.SelectedNode.Text = (string)e.ChangedItem.Value;
 			if ( e.ChangedItem.Label == "セル位置" ) {
-				CellInfo	obj = (CellInfo)propertyGrid.SelectedObject;
-				if ( obj.CellPosition.StartColumnIndex < 0 || obj.CellPosition.StartRowIndex < 0 ||
-					 obj.CellPosition.EndColumnIndex < 0 || obj.CellPosition.EndRowIndex < 0 ) {
-					((CellInfo)propertyGrid.SelectedObject).CellPosition = (CellPosition)e.OldValue;
+				CellInfo	cellInfo = (CellInfo)propertyGrid.SelectedObject;
+				if ( cellInfo.CellPosition.StartColumnIndex < 0 || cellInfo.CellPosition.StartRowIndex < 0 ||
+					 cellInfo.CellPosition.EndColumnIndex < 0 || cellInfo.CellPosition.EndRowIndex < 0 ) {
+					cellInfo.CellPosition = (CellPosition)e.OldValue;
 				}
 			}
 			if ( e.ChangedItem.Label == "開始行番号" && (int)e.ChangedItem.Value < 0 ) ((CellInfo)propertyGrid.SelectedObject).CellPosition.StartRowIndex = (int)e.OldValue;
@@ -540,9 +540,9 @@ namespace JalvoRia.ExcelCreator.Design {
 			if ( e.ChangedItem.Label == "終了列番号" && (int)e.ChangedItem.Value < 0 ) ((CellInfo)propertyGrid.SelectedObject).CellPosition.EndColumnIndex = (int)e.OldValue;
 
 			if ( e.ChangedItem.Label == "繰返し" ) {
-				CellInfo	obj2 = (CellInfo)propertyGrid.SelectedObject;
-				if ( obj2.RepeatInfo.RepeatLength < 1 )
-					((CellInfo)propertyGrid.SelectedObject).RepeatInfo = (RepeatInfo)e.OldValue;
+				CellInfo	cellInfo = (CellInfo)propertyGrid.SelectedObject;
+				if ( cellInfo.RepeatInfo.RepeatLength < 1 )
+					cellInfo.RepeatInfo = (RepeatInfo)e.OldValue;
 			}
 			if ( e.ChangedItem.Label == "繰返し間隔" && (int)e.ChangedItem.Value < 1 ) ((CellInfo)propertyGrid.SelectedObject).RepeatInfo.RepeatLength = (int)e.OldValue;
 
@@ -603,7 +603,7 @@ namespace JalvoRia.ExcelCreator.Design {
 				OnTemplateEditorDragEnter();
 				_DropData	dropData = ExcelDrop.GetDropData(e);
 				e.Effect = DragDropEffects.Copy;
-				// With bit 4 of KeyState set, the drop creates variable items named by keyword.
+				// With Shift held, the drop creates variable items named by keyword.
 				if ( IsVariableDrop(e) ) {
 					dropLabel.ForeColor = Color.Green;
 					dropLabel.Text = String.Format("変数指定({0})", keyword);
@@ -788,7 +788,7 @@ namespace JalvoRia.ExcelCreator.Design {
 			// Stopped first so that one drop is handled by only one tick.
 			timer.Stop();
 
-			// Ctrlキーが押されているときは変数指定で登録処理を行う
+			// Shiftキーが押されているときは変数指定で登録処理を行う
 			if ( IsVariableDrop(dragEventArgs) ) {
 				_VariableData[]		variableData
 									= ExcelDrop.GetVariableData(dragEventArgs, keyword, deleteKeyword);
@@ -802,7 +802,7 @@ namespace JalvoRia.ExcelCreator.Design {
 					// A sheet that is dropped into takes the name of the source sheet.
 					if ( !insertMode ) {
 						CellInfo	dropInfo = (CellInfo)dropTreeNode.Tag;
-						if ( dropInfo.InfoKind == 1 ) {
+						if ( dropInfo.InfoKind == InfoKind.SheetInfo ) {
 							dropInfo.ID = excelSheetName;
 							dropInfo.SheetName = excelSheetName;
 							dropTreeNode.Text = excelSheetName;
@@ -819,7 +819,7 @@ namespace JalvoRia.ExcelCreator.Design {
 						cellInfo.CellPosition.StartRowIndex = cellInfo.CellPosition.EndRowIndex = data.y - 1;
 						cellInfo.CellValue.DataType = DataType.自動;
 						cellInfo.CellType = CellType.変数名;
-						cellInfo.InfoKind = 2;
+						cellInfo.InfoKind = InfoKind.CellInfo;
 						cellInfo.CellValue.DataSource = codeDesigner.DataSource;
 						TreeNode	node = GetNode(cellInfo, 2);
 						if ( insertMode ) {
@@ -831,7 +831,7 @@ namespace JalvoRia.ExcelCreator.Design {
 							// goes to its parent instead.
 							TreeNode	targetNode = dropTreeNode;
 							if ( !((CellInfo)targetNode.Tag).CellPosition.RangeCell &&
-								 ((CellInfo)targetNode.Tag).InfoKind == 2 ) {
+								 ((CellInfo)targetNode.Tag).InfoKind == InfoKind.CellInfo ) {
 								targetNode = dropTreeNode.Parent;
 							}
 							InsertNode(targetNode, targetNode.Nodes.Count, node);
@@ -871,14 +871,14 @@ namespace JalvoRia.ExcelCreator.Design {
 					}
 					else {
 						CellInfo	dropInfo = (CellInfo)dropTreeNode.Tag;
-						if ( dropInfo.InfoKind == 1 ) {
+						if ( dropInfo.InfoKind == InfoKind.SheetInfo ) {
 							dropInfo.ID = excelSheetName;
 							dropInfo.SheetName = excelSheetName;
 							dropTreeNode.Text = excelSheetName;
 						}
 						TreeNode	targetNode = dropTreeNode;
 						if ( !((CellInfo)targetNode.Tag).CellPosition.RangeCell &&
-							 ((CellInfo)targetNode.Tag).InfoKind == 2 ) {
+							 ((CellInfo)targetNode.Tag).InfoKind == InfoKind.CellInfo ) {
 							targetNode = dropTreeNode.Parent;
 						}
 						InsertNode(targetNode, targetNode.Nodes.Count, node);
@@ -924,8 +924,8 @@ namespace JalvoRia.ExcelCreator.Design {
 			if ( cellInfo == null ) return null;
 
 			cellInfo.CellInfoes.Clear();
-			foreach ( TreeNode node0 in node.Nodes )
-				cellInfo.CellInfoes.Add(GetCellInfo(node0));
+			foreach ( TreeNode childNode in node.Nodes )
+				cellInfo.CellInfoes.Add(GetCellInfo(childNode));
 
 			return cellInfo;
 		}
@@ -942,7 +942,7 @@ namespace JalvoRia.ExcelCreator.Design {
 				cellInfo.CellPosition.EndRowIndex = dropData.sy - 1;
 				cellInfo.CellValue.DataType = (DataType)dropData.datatype;
 				cellInfo.RepeatInfo.RepeatType = RepeatType.なし;
-				cellInfo.InfoKind = 2;
+				cellInfo.InfoKind = InfoKind.CellInfo;
 				cellInfo.SheetName = dropData.sheetname;
 				cellInfo.CellValue.DataSource = codeDesigner.DataSource;
 
@@ -967,7 +967,7 @@ namespace JalvoRia.ExcelCreator.Design {
 				cellInfo.CellPosition.EndRowIndex = dropData.sy == 0 ? maxRow : dropData.ey - 1;
 				cellInfo.CellValue.DataType = (DataType)dropData.datatype;
 				cellInfo.RepeatInfo.RepeatType = RepeatType.なし;
-				cellInfo.InfoKind = 2;
+				cellInfo.InfoKind = InfoKind.CellInfo;
 				cellInfo.SheetName = dropData.sheetname;
 				cellInfo.CellValue.DataSource = codeDesigner.DataSource;
 
@@ -987,7 +987,7 @@ namespace JalvoRia.ExcelCreator.Design {
 				rootInfo.CellPosition.RangeCell = true;
 				rootInfo.CellValue.DataType = (DataType)dropData.datatype;
 				rootInfo.RepeatInfo.RepeatType = RepeatType.なし;
-				rootInfo.InfoKind = 2;
+				rootInfo.InfoKind = InfoKind.CellInfo;
 				rootInfo.SheetName = dropData.sheetname;
 				rootInfo.CellValue.DataSource = codeDesigner.DataSource;
 
@@ -1003,7 +1003,7 @@ namespace JalvoRia.ExcelCreator.Design {
 							childInfo.ID = childInfo.CellPosition.ToString();
 							childInfo.CellValue.DataType = (DataType)dropData.datatype;
 							childInfo.RepeatInfo.RepeatType = RepeatType.なし;
-							childInfo.InfoKind = 2;
+							childInfo.InfoKind = InfoKind.CellInfo;
 							childInfo.SheetName = dropData.sheetname;
 							childInfo.CellValue.DataSource = codeDesigner.DataSource;
 							rootInfo.CellInfoes.Add(childInfo);
@@ -1041,7 +1041,7 @@ namespace JalvoRia.ExcelCreator.Design {
 					// Repeat count is the number of rows dragged, for example rows 2 to 6 gives 5.
 					// It is 0 for whole columns.
 					cellInfo.RepeatInfo.RepeatTimes = dropData.sy == 0 ? 0 : dropData.ey - dropData.sy + 1;
-					cellInfo.InfoKind = 2;
+					cellInfo.InfoKind = InfoKind.CellInfo;
 					cellInfo.SheetName = dropData.sheetname;
 					cellInfo.CellValue.DataSource = codeDesigner.DataSource;
 					if ( dropData.sx == dropData.ex )
@@ -1059,7 +1059,7 @@ namespace JalvoRia.ExcelCreator.Design {
 							childInfo.ID = childInfo.CellPosition.ToString();
 							childInfo.CellValue.DataType = (DataType)dropData.datatype;
 							childInfo.RepeatInfo.RepeatType = RepeatType.なし;
-							childInfo.InfoKind = 2;
+							childInfo.InfoKind = InfoKind.CellInfo;
 							childInfo.SheetName = dropData.sheetname;
 							childInfo.CellValue.DataSource = codeDesigner.DataSource;
 							cellInfo.CellInfoes.Add(childInfo);
@@ -1076,7 +1076,7 @@ namespace JalvoRia.ExcelCreator.Design {
 					cellInfo.RepeatInfo.RepeatType = RepeatType.横方向;
 					// Count of columns dragged, or 0 for whole rows.
 					cellInfo.RepeatInfo.RepeatTimes = dropData.sx == 0 ? 0 : dropData.ex - dropData.sx + 1;
-					cellInfo.InfoKind = 2;
+					cellInfo.InfoKind = InfoKind.CellInfo;
 					cellInfo.SheetName = dropData.sheetname;
 					cellInfo.CellValue.DataSource = codeDesigner.DataSource;
 					if ( dropData.sy == dropData.ey )
@@ -1092,7 +1092,7 @@ namespace JalvoRia.ExcelCreator.Design {
 							childInfo.ID = childInfo.CellPosition.ToString();
 							childInfo.CellValue.DataType = (DataType)dropData.datatype;
 							childInfo.RepeatInfo.RepeatType = RepeatType.なし;
-							childInfo.InfoKind = 2;
+							childInfo.InfoKind = InfoKind.CellInfo;
 							childInfo.SheetName = dropData.sheetname;
 							childInfo.CellValue.DataSource = codeDesigner.DataSource;
 							cellInfo.CellInfoes.Add(childInfo);
@@ -1108,7 +1108,7 @@ namespace JalvoRia.ExcelCreator.Design {
 					cellInfo.CellValue.DataType = DataType.未設定;
 					cellInfo.CellPosition.RangeCell = true;
 					cellInfo.RepeatInfo.RepeatType = RepeatType.なし;
-					cellInfo.InfoKind = 2;
+					cellInfo.InfoKind = InfoKind.CellInfo;
 					cellInfo.SheetName = dropData.sheetname;
 					cellInfo.CellValue.DataSource = codeDesigner.DataSource;
 					for ( int i = dropData.sy; i <= dropData.ey; ++i ) {
@@ -1122,7 +1122,7 @@ namespace JalvoRia.ExcelCreator.Design {
 								childInfo.ID = childInfo.CellPosition.ToString();
 								childInfo.CellValue.DataType = (DataType)dropData.datatype;
 								childInfo.RepeatInfo.RepeatType = RepeatType.なし;
-								childInfo.InfoKind = 2;
+								childInfo.InfoKind = InfoKind.CellInfo;
 								childInfo.SheetName = dropData.sheetname;
 								childInfo.CellValue.DataSource = codeDesigner.DataSource;
 								cellInfo.CellInfoes.Add(childInfo);
@@ -1138,7 +1138,7 @@ namespace JalvoRia.ExcelCreator.Design {
 					cellInfo.CellPosition.EndRowIndex = dropData.sy - 1;
 					cellInfo.CellValue.DataType = (DataType)dropData.datatype;
 					cellInfo.RepeatInfo.RepeatType = RepeatType.なし;
-					cellInfo.InfoKind = 2;
+					cellInfo.InfoKind = InfoKind.CellInfo;
 					cellInfo.SheetName = dropData.sheetname;
 					cellInfo.CellValue.DataSource = codeDesigner.DataSource;
 					break;
