@@ -195,7 +195,7 @@ namespace JalvoRia.ExcelCreator.Design
             // C# output uses a verbatim @"..." literal, so backslashes in Windows paths need no
             // escaping. VB literals have no escapes either. Only the opening differs, which is why
             // every closing quote below is a plain \".
-            string stt = (this.language == Language.CSharp ? "@\"" : "\"");
+            string openQuote = (this.language == Language.CSharp ? "@\"" : "\"");
             string version;
 
             switch (this.openType)
@@ -206,7 +206,7 @@ namespace JalvoRia.ExcelCreator.Design
                     // a member of xlsVersion. Example: ver2010 yields
                     // "JalvoRia.ExcelCreator.xlsxVersion.ver2010", because an enum's ToString is
                     // its member name.
-                    if ((int)this.version >= (int)Version.ver2007)
+                    if (this.version >= Version.ver2007)
                     {
                         version += string.Format("xlsxVersion.{0}", this.version);
                     }
@@ -217,7 +217,7 @@ namespace JalvoRia.ExcelCreator.Design
                     // Example with component "xlsx1", file C:\a.xlsx, 3 sheets and C#:
                     // xlsx1.CreateBook(@"C:\a.xlsx", 3,
                     // JalvoRia.ExcelCreator.xlsxVersion.ver2010);
-                    init += this.componentName + ".CreateBook(" + stt + this.fileName + "\", " + sheetCount.ToString() + ", " + version + ")";
+                    init += this.componentName + ".CreateBook(" + openQuote + this.fileName + "\", " + sheetCount.ToString() + ", " + version + ")";
                     if (this.language == Language.CSharp)
                     {
                         init += ";";
@@ -228,7 +228,7 @@ namespace JalvoRia.ExcelCreator.Design
                 case OpenType.Overlay:
                     // Overlay opens the output file on top of the template: the output name comes
                     // first, then the template name.
-                    init += this.componentName + ".OpenBook(" + stt + this.fileName + "\", " + stt + this.templateName + "\")";
+                    init += this.componentName + ".OpenBook(" + openQuote + this.fileName + "\", " + openQuote + this.templateName + "\")";
                     if (this.language == Language.CSharp)
                     {
                         init += ";";
@@ -253,7 +253,7 @@ namespace JalvoRia.ExcelCreator.Design
                         init += "Dim myAssembly As System.Reflection.Assembly = System.Reflection.Assembly.GetExecutingAssembly()\r\n";
                         init += string.Format("Dim {0} As System.IO.Stream = myAssembly.GetManifestResourceStream(Me.GetType().Namespace & \".\" & \"{1}\")\r\n", sname, this.templateName);
                     }
-                    string fname = string.Format("{0}{1}\"", stt, this.fileName);
+                    string fname = string.Format("{0}{1}\"", openQuote, this.fileName);
                     init += this.componentName + ".OpenBookEmbed(" + fname + ", " + sname + ")";
                     if (this.language == Language.CSharp)
                     {
@@ -264,7 +264,7 @@ namespace JalvoRia.ExcelCreator.Design
 
                 case OpenType.OverWrite:
                     // OverWrite uses the same OpenBook call with an empty template argument.
-                    init += this.componentName + ".OpenBook(" + stt + this.fileName + "\", " + "\"\")";
+                    init += this.componentName + ".OpenBook(" + openQuote + this.fileName + "\", " + "\"\")";
                     if (this.language == Language.CSharp)
                     {
                         init += ";";
@@ -273,7 +273,7 @@ namespace JalvoRia.ExcelCreator.Design
                     break;
 
                 case OpenType.Read:
-                    init += this.componentName + ".ReadBook(" + stt + this.fileName + "\")";
+                    init += this.componentName + ".ReadBook(" + openQuote + this.fileName + "\")";
                     if (this.language == Language.CSharp)
                     {
                         init += ";";
@@ -291,8 +291,8 @@ namespace JalvoRia.ExcelCreator.Design
             init += sourceCode;
 
             // VB spells the boolean literals True/False, and C# spells them true/false.
-            string cb = (this.language == Language.VB ? (closeBook ? "True" : "False") : (closeBook ? "true" : "false"));
-            init += this.componentName + ".CloseBook(" + cb + ")";
+            string closeArgument = (this.language == Language.VB ? (closeBook ? "True" : "False") : (closeBook ? "true" : "false"));
+            init += this.componentName + ".CloseBook(" + closeArgument + ")";
             if (this.language == Language.CSharp)
             {
                 init += ";";
@@ -346,7 +346,7 @@ namespace JalvoRia.ExcelCreator.Design
             // Combo index 0 corresponds to enum value 3, and index 1 to value 4, so the items must
             // follow the Version enum order from value 3 on. A Version below 3 gives no valid
             // index.
-            comboBoxVersion.SelectedIndex = (int)version - 3;
+            comboBoxVersion.SelectedIndex = version - Version.ver2007;
             textBoxSheetCount.Text = sheetCount.ToString();
             textBoxFileName.Text = fileName;
             // These run after the SelectedIndex assignment above. When that assignment changes the
@@ -458,7 +458,7 @@ namespace JalvoRia.ExcelCreator.Design
             this.openType = (OpenType)this.comboBoxOpenInfo.SelectedIndex;
             // Inverse of the mapping in Load: index 1 becomes (Version)4, which is the same value
             // the change handler stores.
-            this.version = (Version)(comboBoxVersion.SelectedIndex + 3);
+            this.version = Version.ver2007 + comboBoxVersion.SelectedIndex;
             // Only Create checks the number above; for the other open types a non-numeric entry
             // sets sheetCount to 0.
             int.TryParse(textBoxSheetCount.Text, out sheetCount);
@@ -599,7 +599,7 @@ namespace JalvoRia.ExcelCreator.Design
         private void comboBoxVersion_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             // Uses the same index-plus-3 mapping as Load and buttonOK.
-            this.version = (Version)(comboBoxVersion.SelectedIndex + 3);
+            this.version = Version.ver2007 + comboBoxVersion.SelectedIndex;
         }
 
         protected override void Dispose(bool disposing)
