@@ -79,49 +79,49 @@ namespace JalvoRia.ExcelCreator.Design
 		{
 			// Builds up to three letters from the zero-based column. Column 0 gives "A" and column
 			// 26 gives "AA".
-			int char16873 = 16873 + this.startColumnIndex + 1;
-			int a = char16873 % (26 * 26 * 26) / (26 * 26);
-			int ab = char16873 % (26 * 26) / 26;
-			int b = char16873 % 26;
+			int startColumnCode = 16873 + this.startColumnIndex + 1;
+			int startFirst = startColumnCode % (26 * 26 * 26) / (26 * 26);
+			int startSecond = startColumnCode % (26 * 26) / 26;
+			int startLast = startColumnCode % 26;
 
-			string s1 = "";
+			string text = "";
 			// A third letter is added only past 702 columns, and a second letter only past 26.
 			if (startColumnIndex + 1 > 702)
 			{
-				s1 = ((char)(65 + a)).ToString();
+				text = ((char)(65 + startFirst)).ToString();
 			}
 			if (startColumnIndex + 1 > 26)
 			{
-				s1 += ((char)(65 + ab)).ToString();
+				text += ((char)(65 + startSecond)).ToString();
 			}
-			s1 += ((char)(65 + b)).ToString();
-			s1 += (this.startRowIndex + 1).ToString();
+			text += ((char)(65 + startLast)).ToString();
+			text += (this.startRowIndex + 1).ToString();
 
 			// A single cell shows as one reference. The ":end" part is added only when start and
 			// end differ.
 			if (this.startColumnIndex != this.endColumnIndex || startRowIndex != endRowIndex)
 			{
-				int char16873a = 16873 + this.endColumnIndex + 1;
-				int aa = char16873a % (26 * 26 * 26) / (26 * 26);
-				int abb = char16873a % (26 * 26) / 26;
-				int bb = char16873a % 26;
+				int endColumnCode = 16873 + this.endColumnIndex + 1;
+				int endFirst = endColumnCode % (26 * 26 * 26) / (26 * 26);
+				int endSecond = endColumnCode % (26 * 26) / 26;
+				int endLast = endColumnCode % 26;
 
-				string s2 = "";
+				string endText = "";
 				if (endColumnIndex + 1 > 702)
 				{
-					s2 = ((char)(65 + aa)).ToString();
+					endText = ((char)(65 + endFirst)).ToString();
 				}
 				if (endColumnIndex + 1 > 26)
 				{
-					s2 += ((char)(65 + abb)).ToString();
+					endText += ((char)(65 + endSecond)).ToString();
 				}
-				s2 += ((char)(65 + bb)).ToString();
-				s2 += (this.endRowIndex + 1).ToString();
+				endText += ((char)(65 + endLast)).ToString();
+				endText += (this.endRowIndex + 1).ToString();
 
-				s1 = s1 + ":" + s2;
+				text = text + ":" + endText;
 			}
 
-			return s1;
+			return text;
 		}
 
 		private bool IsRangeCell

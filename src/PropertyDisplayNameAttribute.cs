@@ -29,71 +29,71 @@ namespace JalvoRia.ExcelCreator.Design
     /// </summary>
     class PropertyDisplayPropertyDescriptor : PropertyDescriptor
     {
-        private PropertyDescriptor oneProperty;
+        private PropertyDescriptor innerProperty;
 
         public PropertyDisplayPropertyDescriptor(PropertyDescriptor desc)
             : base(desc)
         {
-            oneProperty = desc;
+            innerProperty = desc;
         }
 
         public override string DisplayName
         {
             get
             {
-                PropertyDisplayNameAttribute attr = (PropertyDisplayNameAttribute)oneProperty.Attributes[typeof(PropertyDisplayNameAttribute)];
-                return attr != null ? attr.PropertyDisplayName : oneProperty.Name;
+                PropertyDisplayNameAttribute attr = (PropertyDisplayNameAttribute)innerProperty.Attributes[typeof(PropertyDisplayNameAttribute)];
+                return attr != null ? attr.PropertyDisplayName : innerProperty.Name;
             }
         }
 
         public override Type ComponentType
         {
-            get { return oneProperty.ComponentType; }
+            get { return innerProperty.ComponentType; }
         }
 
         public override bool IsReadOnly
         {
-            get { return oneProperty.IsReadOnly; }
+            get { return innerProperty.IsReadOnly; }
         }
 
         public override Type PropertyType
         {
-            get { return oneProperty.PropertyType; }
+            get { return innerProperty.PropertyType; }
         }
 
         public override TypeConverter Converter
         {
-            get { return oneProperty.Converter; }
+            get { return innerProperty.Converter; }
         }
 
         public override object GetEditor(Type editorBaseType)
         {
-            return oneProperty.GetEditor(editorBaseType);
+            return innerProperty.GetEditor(editorBaseType);
         }
 
         public override bool CanResetValue(object component)
         {
-            return oneProperty.CanResetValue(component);
+            return innerProperty.CanResetValue(component);
         }
 
         public override object GetValue(object component)
         {
-            return oneProperty.GetValue(component);
+            return innerProperty.GetValue(component);
         }
 
         public override void ResetValue(object component)
         {
-            oneProperty.ResetValue(component);
+            innerProperty.ResetValue(component);
         }
 
         public override void SetValue(object component, object value)
         {
-            oneProperty.SetValue(component, value);
+            innerProperty.SetValue(component, value);
         }
 
         public override bool ShouldSerializeValue(object component)
         {
-            return oneProperty.ShouldSerializeValue(component);
+            return innerProperty.ShouldSerializeValue(component);
         }
     }
 
@@ -104,12 +104,12 @@ namespace JalvoRia.ExcelCreator.Design
     {
         public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
         {
-            PropertyDescriptorCollection newColumn = new PropertyDescriptorCollection(new PropertyDescriptor[] { });
+            PropertyDescriptorCollection properties = new PropertyDescriptorCollection(new PropertyDescriptor[] { });
             foreach (PropertyDescriptor prop in TypeDescriptor.GetProperties(value, attributes, true))
             {
-                newColumn.Add(new PropertyDisplayPropertyDescriptor(prop));
+                properties.Add(new PropertyDisplayPropertyDescriptor(prop));
             }
-            return newColumn;
+            return properties;
         }
     }
 }
